@@ -406,8 +406,6 @@ namespace ConvenioLogica
             prm[index] = new SqlParameter("@decMontoAdicMarca", this.PRM_MONTO_ADIC_MARCA);
             index = index + 1;
             prm[index] = new SqlParameter("@decMontoAdicProducto", this.PRM_MONTO_ADIC_PRODUCTO);
-            index = index + 1;
-            prm[index] = new SqlParameter("@decPorcentajeDescuento", this.PRM_PTJE_DESCUENTO);
 
             intRow = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, prm));
 
