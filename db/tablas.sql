@@ -1,0 +1,9 @@
+-- Tables of the point of sale (MariaDB), named after their column prefixes.
+
+CREATE TABLE tipo_promocion (
+  TPO_ID INT AUTO_INCREMENT PRIMARY KEY,
+  TPO_EMP_ID INT NOT NULL,
+  TPO_DESCRIPCION VARCHAR(100) NOT NULL,
+  TPO_CODIGO VARCHAR(20) NOT NULL,
+  TPO_ESTADO INT NOT NULL DEFAULT 1
+);
