@@ -1,5 +1,8 @@
 -- prc_ptv_mantenimiento_promocion: promotions, their products and prizes, product look-ups (clsPromocion,
 -- clsTipoPromocion, clsRepVentasPromo, clsProducto).
+-- clsProducto.funSelectPorParametro passes its own sentencia; accepted: 'SELECT PRODUCTO' (the product units priced
+-- in the company) and 'SELECT_PRODUCTO_CONVENIO' (one row per product, its base unit), filtered by varFiltro:
+-- 'CODIGO' (PRD_CODIGO = varValor), 'NOMBRE' (PRD_DESCRIPCION contains varValor), 'BARRAS' (barcode = varValor).
 DELIMITER $$
 DROP PROCEDURE IF EXISTS prc_ptv_mantenimiento_promocion $$
 CREATE PROCEDURE prc_ptv_mantenimiento_promocion(
@@ -168,6 +171,38 @@ BEGIN
        AND (intIdProductounidad IS NULL OR u.PRU_ID = intIdProductounidad)
        AND (intIdProductoPrecio IS NULL OR pc.PPC_ID = intIdProductoPrecio)
      ORDER BY u.PRU_ID, pc.PPC_ID;
+
+  ELSEIF varSentencia IN ('SELECT PRODUCTO', 'SELECT_PRODUCTO_CONVENIO') THEN
+    SELECT pr.PRD_ID, u.PRU_ID, pr.PRD_DESCRIPCION, m.MAR_NOMBRE AS MAR_DESCRIPCION, pc.PPC_ID,
+           IFNULL(pr.PRD_TER_ID, 0) AS TER_ID, t.TER_NOMBRE
+      FROM producto pr
+      JOIN marca m ON m.MAR_ID = pr.PRD_MAR_ID
+      JOIN producto_unidad u ON u.PRU_PRD_ID = pr.PRD_ID AND u.PRU_ESTADO = 1
+      JOIN precio_lote pc ON pc.PPC_PRU_ID = u.PRU_ID AND pc.PPC_EMP_ID = intIdEmpresa AND pc.PPC_ESTADO = 1
+      LEFT JOIN tercero t ON t.TER_ID = pr.PRD_TER_ID
+     WHERE pr.PRD_EMP_ID = intIdEmpresaPadre AND pr.PRD_ESTADO = 1
+       AND (varSentencia = 'SELECT PRODUCTO' OR u.PRU_FACTOR = 1)
+       AND CASE varFiltro
+             WHEN 'CODIGO' THEN pr.PRD_CODIGO = varValor
+             WHEN 'NOMBRE' THEN pr.PRD_DESCRIPCION LIKE CONCAT('%', varValor, '%')
+             WHEN 'BARRAS' THEN pr.PRD_CODIGO_BARRAS = varValor
+             ELSE FALSE
+           END
+     ORDER BY pr.PRD_DESCRIPCION, u.PRU_ID, pc.PPC_ID;
+
+  ELSEIF varSentencia = 'SELECT PROD' THEN
+    SELECT pr.PRD_ID, u.PRU_ID, pr.PRD_DESCRIPCION, m.MAR_NOMBRE AS MAR_DESCRIPCION, pc.PPC_ID,
+           IFNULL(pr.PRD_TER_ID, 0) AS TER_ID, t.TER_NOMBRE, pc.PPC_PVP AS PVP, pc.PPC_PTJE_DESCUENTO AS PTJE,
+           pc.PPC_COSTO AS COST, udm.UDM_DESCRIPCION,
+           (SELECT IFNULL(SUM(i.DEI_CANTIDAD_SALDO), 0) FROM detalle_inventario i
+             WHERE i.DEI_PPC_ID = pc.PPC_ID AND i.DEI_EMP_ID = intIdEmpresa AND i.DEI_ESTADO = 1) AS STOCK
+      FROM producto_unidad u
+      JOIN producto pr ON pr.PRD_ID = u.PRU_PRD_ID
+      JOIN marca m ON m.MAR_ID = pr.PRD_MAR_ID
+      JOIN unidad_medida udm ON udm.UDM_ID = u.PRU_UDM_ID
+      JOIN precio_lote pc ON pc.PPC_PRU_ID = u.PRU_ID AND pc.PPC_EMP_ID = intIdEmpresa
+      LEFT JOIN tercero t ON t.TER_ID = pr.PRD_TER_ID
+     WHERE u.PRU_ID = intIdProductounidad AND pc.PPC_ID = intIdProductoPrecio AND pr.PRD_EMP_ID = intIdEmpresaPadre;
 
   ELSEIF varSentencia = 'SELECT FACTOR' THEN
     SELECT u.PRU_FACTOR
