@@ -3,6 +3,7 @@
 # database from db/ so that every run begins from the same data. Installs mariadb-server when it is missing.
 set -euo pipefail
 cd "$(dirname "$0")/.."
+export PATH="$PATH:/usr/sbin:/sbin"
 . stubs/entorno.sh
 DATOS="$PWD/.datos"
 SOCK="$DATOS/mariadb.sock"
