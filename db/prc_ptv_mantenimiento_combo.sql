@@ -99,13 +99,14 @@ BEGIN
     IF intDeiId IS NULL OR intSaldo < intActual THEN
       SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'El lote no tiene saldo suficiente';
     END IF;
+    SET intPpcId = IFNULL(intIdPrecioLote, intPpcId);
     UPDATE detalle_inventario d
        SET d.DEI_CANTIDAD_SALDO = d.DEI_CANTIDAD_SALDO - intActual, d.DEI_USUARIO_MODIFICA = varUsuarioCrea, d.DEI_FECHA_MODIFICA = NOW()
      WHERE d.DEI_ID = intDeiId;
     SELECT c.PDC_ID INTO intPdcId FROM detalle_combo c WHERE c.PDC_PRD_ID = intProductoId AND c.PDC_DEI_ID = intDeiId LIMIT 1;
     IF intPdcId IS NULL THEN
       INSERT INTO detalle_combo (PDC_PRD_ID, PDC_PRU_ID, PDC_PPC_ID, PDC_DEI_ID, PDC_LOTE, PDC_CANTIDAD, PDC_USUARIO_CREA)
-      VALUES (intProductoId, intProductoUnidadId, IFNULL(intIdPrecioLote, intPpcId), intDeiId, strLote, intActual, varUsuarioCrea);
+      VALUES (intProductoId, intProductoUnidadId, intPpcId, intDeiId, strLote, intActual, varUsuarioCrea);
       SET intPdcId = LAST_INSERT_ID();
     ELSE
       UPDATE detalle_combo c
@@ -113,7 +114,7 @@ BEGIN
        WHERE c.PDC_ID = intPdcId;
     END IF;
     INSERT INTO kardex (KAR_EMP_ID, KAR_PRD_ID, KAR_PRU_ID, KAR_PPC_ID, KAR_DEI_ID, KAR_LOTE, KAR_TIPO, KAR_CANTIDAD, KAR_SALDO, KAR_USUARIO)
-    VALUES (intEmpID, intProductoId, intProductoUnidadId, IFNULL(intIdPrecioLote, intPpcId), intDeiId, strLote,
+    VALUES (intEmpID, intProductoId, intProductoUnidadId, intPpcId, intDeiId, strLote,
             'EGRESO COMBO', intActual, intSaldo - intActual, varUsuarioCrea);
     SELECT intPdcId AS PDC_ID;
 
