@@ -283,23 +283,28 @@ namespace SqlServerStandIn
                 dicEnviados[strParametro] = (bytEstado & 0x02) != 0 ? null : objValor;
             }
 
+            // the procedure's name as MariaDB spells it and its parameters, in one look-up
             string strProcedimiento = null;
             List<string> lstParametros = new List<string>();
-            using (MySqlCommand cmdRutina = new MySqlCommand("SELECT ROUTINE_NAME FROM information_schema.ROUTINES WHERE ROUTINE_SCHEMA = DATABASE() AND ROUTINE_TYPE = 'PROCEDURE' AND ROUTINE_NAME = @n", objConexion, objTransaccion))
+            using (MySqlCommand cmdRutina = new MySqlCommand(
+                "SELECT r.ROUTINE_NAME, p.PARAMETER_NAME FROM information_schema.ROUTINES r " +
+                "LEFT JOIN information_schema.PARAMETERS p ON p.SPECIFIC_SCHEMA = r.ROUTINE_SCHEMA AND p.SPECIFIC_NAME = r.ROUTINE_NAME " +
+                "AND p.ROUTINE_TYPE = 'PROCEDURE' AND p.ORDINAL_POSITION > 0 " +
+                "WHERE r.ROUTINE_SCHEMA = DATABASE() AND r.ROUTINE_TYPE = 'PROCEDURE' AND r.ROUTINE_NAME = @n ORDER BY p.ORDINAL_POSITION",
+                objConexion, objTransaccion))
             {
                 cmdRutina.Parameters.AddWithValue("@n", strNombre);
-                strProcedimiento = cmdRutina.ExecuteScalar() as string;
+                using (MySqlDataReader rdr = cmdRutina.ExecuteReader())
+                {
+                    while (rdr.Read())
+                    {
+                        strProcedimiento = rdr.GetString(0);
+                        if (!rdr.IsDBNull(1)) lstParametros.Add(rdr.GetString(1));
+                    }
+                }
             }
             if (strProcedimiento == null)
                 throw new clsErrorServidor(2812, "Could not find stored procedure '" + strNombre + "'.");
-            using (MySqlCommand cmdParametros = new MySqlCommand("SELECT PARAMETER_NAME FROM information_schema.PARAMETERS WHERE SPECIFIC_SCHEMA = DATABASE() AND SPECIFIC_NAME = @n AND ROUTINE_TYPE = 'PROCEDURE' AND ORDINAL_POSITION > 0 ORDER BY ORDINAL_POSITION", objConexion, objTransaccion))
-            {
-                cmdParametros.Parameters.AddWithValue("@n", strProcedimiento);
-                using (MySqlDataReader rdr = cmdParametros.ExecuteReader())
-                {
-                    while (rdr.Read()) lstParametros.Add(rdr.GetString(0));
-                }
-            }
             foreach (string strEnviado in dicEnviados.Keys)
             {
                 if (!lstParametros.Exists(x => string.Equals(x, strEnviado, StringComparison.OrdinalIgnoreCase)))
