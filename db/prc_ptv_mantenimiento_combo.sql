@@ -76,12 +76,12 @@ BEGIN
     SET intFilas = ROW_COUNT();
     UPDATE precio_lote pc JOIN producto_unidad u ON u.PRU_ID = pc.PPC_PRU_ID
        SET pc.PPC_PVP = decPVP, pc.PPC_LOTE = varLote, pc.PPC_COSTO = IFNULL(CAST(REPLACE(decCosto, ',', '.') AS DECIMAL(12,4)), pc.PPC_COSTO)
-     WHERE u.PRU_PRD_ID = intProductoId AND pc.PPC_EMP_ID = intEmpID;
+     WHERE u.PRU_PRD_ID = intProductoId AND pc.PPC_EMP_ID = intEmpID AND intFilas > 0;
     UPDATE detalle_inventario d JOIN producto_unidad u ON u.PRU_ID = d.DEI_PRU_ID
        SET d.DEI_BOD_ID = intBodegaId, d.DEI_LOTE = varLote, d.DEI_FECHA_ELABORACION = datFechaElaboracion,
            d.DEI_FECHA_CADUCIDAD = datFechaCaducidad, d.DEI_CANTIDAD_SALDO = IFNULL(intActual, d.DEI_CANTIDAD_SALDO),
            d.DEI_USUARIO_MODIFICA = varUsuarioCrea, d.DEI_FECHA_MODIFICA = NOW()
-     WHERE u.PRU_PRD_ID = intProductoId AND d.DEI_EMP_ID = intEmpID;
+     WHERE u.PRU_PRD_ID = intProductoId AND d.DEI_EMP_ID = intEmpID AND intFilas > 0;
     SELECT intFilas AS FILAS;
 
   ELSEIF varSentencia = 'UPDATE_CANTIDAD_COMBO' THEN
@@ -90,11 +90,11 @@ BEGIN
      WHERE u.PRU_PRD_ID = intProductoId AND d.DEI_EMP_ID = intEmpID;
 
   ELSEIF varSentencia IN ('INSERT_PRODUCTO', 'REFILL_PRODUCTO') THEN
-    -- take intActual units of a lot (by its id, or by its lot number on a refill) into the combo
+    -- take intActual units of a lot (by its id when the caller gives one, else by its lot number) into the combo
     SELECT d.DEI_ID, d.DEI_PPC_ID, d.DEI_LOTE, d.DEI_CANTIDAD_SALDO INTO intDeiId, intPpcId, strLote, intSaldo
       FROM detalle_inventario d
      WHERE d.DEI_EMP_ID = intEmpID AND d.DEI_PRU_ID = intProductoUnidadId
-       AND IF(varSentencia = 'INSERT_PRODUCTO', d.DEI_ID = intIdDetalleInventario, d.DEI_LOTE = varLote)
+       AND IF(intIdDetalleInventario > 0, d.DEI_ID = intIdDetalleInventario, d.DEI_LOTE = varLote)
      ORDER BY d.DEI_ID LIMIT 1;
     IF intDeiId IS NULL OR intSaldo < intActual THEN
       SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'El lote no tiene saldo suficiente';

@@ -41,6 +41,12 @@ namespace ConvenioLogica.Tests
             objLeido = new clsCombo { EMP_ID = 1, PRD_ID = objCombo.PRD_ID }.funSelectById();
             Assert.Equal("COMBO EDITADO", objLeido.PRD_DESCRIPCION);
             Assert.Equal(4.00m, objLeido.PPC_PVP);
+            objCombo.PPC_PVP = 9.99m;
+            objCombo.DET_INV_LOTE = "KV-ZZ";
+            Assert.Equal(0, objCombo.funUpdate(2));
+            objLeido = new clsCombo { EMP_ID = 1, PRD_ID = objCombo.PRD_ID }.funSelectById();
+            Assert.Equal(4.00m, objLeido.PPC_PVP);
+            Assert.Equal("CL-9990001", objLeido.DET_INV_LOTE);
 
             int intTipoCombo = new clsCombo().funSelectTipoProducto();
             var lstCombos = new clsCombo { EMP_ID = 1, TPR_ID = intTipoCombo, PRD_FECHA_VENCIMIENTO = new DateTime(2027, 12, 31) }.funSelect();
@@ -74,7 +80,7 @@ namespace ConvenioLogica.Tests
             Assert.Equal(0.30m, decimal.Parse(objPrecio.PVP_DESC, System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal(new[] { 5 }, new clsCombo().funSelectProducto(3).Select(x => x.PPC_ID));
 
-            clsCombo objLinea = new clsCombo { EMP_ID = 1, BOD_ID = 1, PRU_ID = 5, PRD_ID = objCombo.PRD_ID, DET_INV_LOTE = "B101", PPC_ID = 5, DEI_ID = 8, COMBO_CANT = 4, PRD_USUARIO_CREA = "test" };
+            clsCombo objLinea = new clsCombo { EMP_ID = 1, BOD_ID = 1, PRU_ID = 5, PRD_ID = objCombo.PRD_ID, DET_INV_LOTE = "B101", PPC_ID = 5, DEI_ID = 0, COMBO_CANT = 4, PRD_USUARIO_CREA = "test" };
             Assert.Equal(new[] { "B100", "B101" }, objLinea.funSelectLotes().Select(x => x.DET_INV_LOTE));
             Assert.Equal(1, objLinea.funSearchBodega());
             Assert.Equal(40, objLinea.funVericarExistenciaProducto());
@@ -91,6 +97,7 @@ namespace ConvenioLogica.Tests
             Assert.Single(clsCombo.funSelectDetalleSaldos(objCombo.PRD_ID, 5));
             Assert.Equal("VITAMINA C 1G", Assert.Single(new clsCombo().funSelectPrdCombo(objCombo.PRD_ID)).PRD_DESCRIPCION);
 
+            objLinea.DEI_ID = objDetalle.DEI_ID;
             objLinea.COMBO_CANT = 30;
             Assert.Equal(1, objLinea.funUpdateDetalleInvCombo());
             Assert.Equal(30, objLinea.funVericarExistenciaProducto());
