@@ -48,7 +48,7 @@ namespace ConvenioLogica.Tests
         [Fact]
         public void listar_promociones_con_y_sin_filtros()
         {
-            clsPromocion objVigente = funNueva("PROMO VIGENTE", DateTime.Today.AddDays(-5), DateTime.Today.AddDays(5), 3, 3);
+            clsPromocion objVigente = funNueva("PROMO VIGENTE", DateTime.Today.AddDays(-5), DateTime.Today, 3, 3);
             clsPromocion objFutura = funNueva("PROMO FUTURA", DateTime.Today.AddDays(10), DateTime.Today.AddDays(20), 1, 1);
 
             var lstOferta = clsPromocion.funSelect().Select(x => x.PRM_ID).ToList();
@@ -76,7 +76,7 @@ namespace ConvenioLogica.Tests
         public void cerrar_promociones_vencidas_y_no_las_vigentes()
         {
             clsPromocion objVencida = funNueva("PROMO VENCIDA", DateTime.Today.AddDays(-20), DateTime.Today.AddDays(-1));
-            clsPromocion objVigente = funNueva("PROMO AL DIA", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(3));
+            clsPromocion objVigente = funNueva("PROMO AL DIA", DateTime.Today.AddDays(-1), DateTime.Today);
 
             int intCerradas = new clsPromocion { PRM_EMP_ID = 1, PRM_USUARIO_MODIFICA = "test" }.funUpdateEstadoFechaFin();
 
@@ -147,16 +147,16 @@ namespace ConvenioLogica.Tests
             Assert.Equal(2, dtbReporte.Rows.Count);
             Assert.Equal("IBUPROFENO 400MG", dtbReporte.Rows[1]["PRD_DESCRIPCION"]);
 
-            clsPromocion objPromocion = funNueva("PROMO VENTAS", new DateTime(2026, 11, 1), new DateTime(2026, 11, 30));
+            clsPromocion objPromocion = funNueva("PROMO VENTAS", new DateTime(2026, 11, 6), new DateTime(2026, 12, 2));
             new clsPromocion { PRM_EMP_ID = 1, PRM_ID = objPromocion.PRM_ID, PRM_USUARIO_CREA = "test", DPR_ESTADO = 1, PRU_ID = 1, PPC_ID = 1, PRU_FACTOR = 1 }.funInsertDetalle();
 
-            var lstVentas = clsRepVentasPromo.funSelect(objPromocion.PRM_ID.Value, "2026-11-01", "2026-11-30");
+            var lstVentas = clsRepVentasPromo.funSelect(objPromocion.PRM_ID.Value, "2026-11-01", "2026-12-31");
             var objVenta = Assert.Single(lstVentas);
-            Assert.Equal(20, objVenta.DDO_CANTIDAD);
-            Assert.Equal("001-001-000000101", objVenta.DOC_DOCUMENTO_REFERENCIA);
+            Assert.Equal(30, objVenta.DDO_CANTIDAD);
+            Assert.Equal("001-001-000000103", objVenta.DOC_DOCUMENTO_REFERENCIA);
             Assert.Equal("PEREZ LOPEZ JUAN", objVenta.TER_RAZONSOCIAL);
             Assert.Equal("GENFAR", objVenta.MAR_DESCRIPCION);
-            Assert.Equal(2, clsRepVentasPromo.funSelect(objPromocion.PRM_ID.Value, "2026-11-01", "2026-12-31").Count);
+            Assert.Empty(clsRepVentasPromo.funSelect(objPromocion.PRM_ID.Value, "2026-11-01", "2026-11-30"));
         }
     }
 }
