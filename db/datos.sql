@@ -90,5 +90,6 @@ INSERT INTO promocion_pmp (PMP_ID, PMP_EMP_ID, PMP_PRU_ID, PMP_TER_ID, PMP_DESCR
                            PMP_FECHA_FIN, PMP_FECHA_REPOSICION, PMP_DIAS_CONTROL, PMP_CANTIDAD_CONTROL, PMP_USUARIO_CREA) VALUES
   (1, 1, 5, 2, 'VITAMINA C 10 + 2', 10, 2, '2026-10-01', '2026-12-31', '2027-01-15', 30, 6, 'admin');
 
+-- Bonus 2 dates from five days before the database is made, so that it stays within the 30 control days; bonus 1 does not.
 INSERT INTO kardex_pmp (PKA_ID, PKA_PMP_ID, PKA_EMP_ID, PKA_TER_ID, PKA_DOC_ID, PKA_CANTIDAD, PKA_FECHA) VALUES
-  (1, 1, 1, 3, 1, 2, '2026-11-05 10:15:00'), (2, 1, 1, 3, NULL, 2, '2026-11-25 12:00:00'), (3, 1, 1, 4, NULL, 2, '2026-11-26 17:20:00');
+  (1, 1, 1, 3, 1, 2, '2026-11-05 10:15:00'), (2, 1, 1, 3, NULL, 2, NOW() - INTERVAL 5 DAY), (3, 1, 1, 4, NULL, 2, '2026-11-26 17:20:00');

@@ -61,7 +61,7 @@ BEGIN
       JOIN producto_unidad u ON u.PRU_ID = p.PMP_PRU_ID
       JOIN producto pr ON pr.PRD_ID = u.PRU_PRD_ID
       JOIN tipo_producto tp ON tp.TPR_ID = pr.PRD_TPR_ID
-     WHERE k.PKA_TER_ID = varValor
+     WHERE k.PKA_TER_ID = varValor AND (p.PMP_DIAS_CONTROL = 0 OR k.PKA_FECHA >= CURDATE() - INTERVAL p.PMP_DIAS_CONTROL DAY)
      GROUP BY p.PMP_ID, k.PKA_TER_ID
      ORDER BY p.PMP_ID;
 

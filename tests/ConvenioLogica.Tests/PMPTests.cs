@@ -85,7 +85,7 @@ namespace ConvenioLogica.Tests
             Assert.Empty(new clsPMP { TER_ID = 1, PRU_ID = 5 }.funSelectFiltro());
 
             clsPMP objCliente = Assert.Single(new clsPMP().funSelecClientePMP(3));
-            Assert.Equal(4, objCliente.PKA_CANTIDAD);
+            Assert.Equal(2, objCliente.PKA_CANTIDAD);
             Assert.Equal("PRODUCTO", objCliente.TPR_DESCRIPCION);
             Assert.True(new clsPMP { PMP_ID = 1, PMP_EMP_ID = 1 }.funSelectPromoKardex());
             Assert.False(new clsPMP { PMP_ID = 1, PMP_EMP_ID = 2 }.funSelectPromoKardex());
