@@ -38,14 +38,15 @@ BEGIN
      ORDER BY p.PRT_FECHA_INI;
 
   ELSEIF varSentencia = 'SELECT_GRAFICO' THEN
-    -- the seller's sales per day within the budget's period
+    -- the seller's sales per day within the budget's period (each sale once, however many budgets cover its day)
     SELECT DATE_FORMAT(DATE(d.DOC_FECHA), '%d/%m/%Y') AS DDO_FECHA_CREA, SUM(dd.DDO_VALOR_NETO) AS DDO_VALOR_NETO
-      FROM presupuesto p
-      JOIN documento d ON d.DOC_EMP_ID = p.PRT_EMP_ID AND d.DOC_VENDEDOR_ID = p.PRT_TER_ID AND d.DOC_ESTADO = 1
-                      AND d.DOC_FECHA >= p.PRT_FECHA_INI AND d.DOC_FECHA < p.PRT_FECHA_FIN + INTERVAL 1 DAY
+      FROM documento d
       JOIN detalle_documento dd ON dd.DDO_DOC_ID = d.DOC_ID
-     WHERE p.PRT_EMP_ID = intEmpID
-       AND IF(intId IS NULL OR intId = 0, p.PRT_TER_ID = intVendedorId AND p.PRT_PERIODO = varPeriodo, p.PRT_ID = intId)
+     WHERE d.DOC_ESTADO = 1 AND EXISTS (
+           SELECT 1 FROM presupuesto p
+            WHERE p.PRT_EMP_ID = intEmpID AND d.DOC_EMP_ID = p.PRT_EMP_ID AND d.DOC_VENDEDOR_ID = p.PRT_TER_ID
+              AND d.DOC_FECHA >= p.PRT_FECHA_INI AND d.DOC_FECHA < p.PRT_FECHA_FIN + INTERVAL 1 DAY
+              AND IF(intId IS NULL OR intId = 0, p.PRT_TER_ID = intVendedorId AND p.PRT_PERIODO = varPeriodo, p.PRT_ID = intId))
      GROUP BY DATE(d.DOC_FECHA)
      ORDER BY DATE(d.DOC_FECHA);
   END IF;

@@ -28,7 +28,10 @@ namespace ConvenioLogica.Tests
             var lstDias = objPresupuesto.funSelectGrafico();
             Assert.Equal(new[] { "05/11/2026", "18/11/2026", "20/11/2026" }, lstDias.Select(x => x.PRT_DESCRIPCION));
             Assert.Equal(new[] { 6.50m, 12.50m, 0.50m }, lstDias.Select(x => x.PRT_MONTO));
-            Assert.Equal(new[] { 0, objPresupuesto.PRT_ID }, new clsPresupuesto { EMP_ID = 1, TER_ID = 8 }.funSelectCombo().Select(x => x.PRT_ID).OrderBy(x => x));
+            clsPresupuesto objSegundo = new clsPresupuesto { EMP_ID = 1, TER_ID = 8, PRT_FECHA_INI = new DateTime(2026, 11, 15), PRT_FECHA_FIN = new DateTime(2026, 11, 30), PRT_PERIODO = "2026-11", PRT_MONTO = 300m, PRT_USUARIO = "test" };
+            objSegundo.PRT_ID = objSegundo.funInsert();
+            Assert.Equal(new[] { 6.50m, 12.50m, 0.50m }, new clsPresupuesto { EMP_ID = 1, TER_ID = 8, PRT_PERIODO = "2026-11" }.funSelectGrafico().Select(x => x.PRT_MONTO));
+            Assert.Equal(new[] { 0, objPresupuesto.PRT_ID, objSegundo.PRT_ID }, new clsPresupuesto { EMP_ID = 1, TER_ID = 8 }.funSelectCombo().Select(x => x.PRT_ID).OrderBy(x => x));
             Assert.Equal(new[] { 0 }, new clsPresupuesto { EMP_ID = 1, TER_ID = 9 }.funSelectCombo().Select(x => x.PRT_ID));
         }
     }
