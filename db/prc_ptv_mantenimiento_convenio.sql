@@ -191,9 +191,10 @@ BEGIN
        AND IF(varSentencia = 'SELECT_CONV_VENTAS_USUARIO',
               varUsuario IS NULL OR d.DOC_USUARIO = varUsuario,
               (intEstado IS NULL OR d.DOC_ESTADO = intEstado)
-              -- intUltimo = 1: only each beneficiary's last sale in the period
+              -- intUltimo = 1: only each beneficiary's last sale in the period, of the state asked for
               AND (IFNULL(intUltimo, 0) = 0 OR d.DOC_FECHA = (SELECT MAX(d2.DOC_FECHA) FROM documento d2
                                                               WHERE d2.DOC_CNV_ID = d.DOC_CNV_ID AND d2.DOC_BEN_ID = d.DOC_BEN_ID
+                                                                AND (intEstado IS NULL OR d2.DOC_ESTADO = intEstado)
                                                                 AND (datFechaIni IS NULL OR d2.DOC_FECHA >= DATE(datFechaIni))
                                                                 AND (datFechaFin IS NULL OR d2.DOC_FECHA < DATE(datFechaFin) + INTERVAL 1 DAY))))
      ORDER BY d.DOC_FECHA, dd.DDO_ID;

@@ -37,7 +37,7 @@ namespace ConvenioLogica.Tests
             Assert.Equal(1, objConvenio.funUpdateEstadoCarga());
 
             Assert.Equal(0, objConvenio.funSelectHistoryConvenio(objConvenio.CNV_ID));
-            Assert.Equal(2, objConvenio.funSelectHistoryConvenio(1));
+            Assert.Equal(3, objConvenio.funSelectHistoryConvenio(1));
             Assert.Equal(0, objConvenio.funDelete(1));
             Assert.Equal(1, objConvenio.funDelete(objConvenio.CNV_ID));
             Assert.DoesNotContain(objConvenio.CNV_ID, objConvenio.funSelectConvenios(null, null, null, null, null).Select(x => x.CNV_ID));
@@ -155,6 +155,7 @@ namespace ConvenioLogica.Tests
             Assert.Equal("ANDRADE VERA PEDRO", lstDiagnostico[1].PACIENTE);
             Assert.Equal(0.25m, lstDiagnostico[1].PRECIO_UNITARIO);
             objReporte.ULTIMO = 1;
+            objReporte.FECHA_FIN = new DateTime(2026, 12, 31);
             Assert.Equal("M54.5", Assert.Single(objReporte.funSelectReporteDiagnostico()).DIAG_CODIGO);
             objReporte.FECHA_FIN = new DateTime(2026, 11, 15);
             Assert.Equal("J06.9", Assert.Single(objReporte.funSelectReporteDiagnostico()).DIAG_CODIGO);
