@@ -42,6 +42,7 @@ namespace ConvenioLogica.Tests
             objLeido = new clsComision { EMP_ID = 1, CMN_ID = objComision.CMN_ID }.funSelectById();
             Assert.Equal("COMISION EDITADA", objLeido.CMN_DESCRIPCION);
             Assert.Equal(DateTime.Today.AddMonths(3), objLeido.CMN_FECHA_CORTE);
+            Assert.DoesNotContain(objComision.CMN_ID, new clsComision { EMP_ID = 1, PER_ID = 1 }.funSelect().Select(x => x.CMN_ID));
 
             Assert.Equal(new[] { 1, 2 }, new clsComision { MAR_ID = 1 }.funSelectProductosMarca());
             Assert.Equal(new[] { 3 }, new clsComision { TER_ID = 2 }.funSelectProductosProveedor());

@@ -45,7 +45,7 @@ namespace ConvenioLogica
             i += 1;
             aParam[i] = new SqlParameter("@intEmpId", EMP_ID);
             i += 1;
-            aParam[i] = new SqlParameter("@intPeriodoId", PRD_ID);
+            aParam[i] = new SqlParameter("@intPeriodoId", PER_ID);
             i += 1;
             aParam[i] = new SqlParameter("@intEstado", CMN_ESTADO);
             i += 1;
