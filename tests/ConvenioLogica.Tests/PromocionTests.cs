@@ -58,6 +58,7 @@ namespace ConvenioLogica.Tests
             var lstTodas = new clsPromocion().funSelectFiltro().Select(x => x.PRM_ID).ToList();
             Assert.Contains(objVigente.PRM_ID, lstTodas);
             Assert.Contains(objFutura.PRM_ID, lstTodas);
+            Assert.DoesNotContain(objVigente.PRM_ID, new clsPromocion { CNV_TER_ID = 2 }.funSelectFiltro().Select(x => x.PRM_ID));
 
             var lstMarca = new clsPromocion { MAR_ID = 3 }.funSelectFiltro();
             Assert.Contains(objVigente.PRM_ID, lstMarca.Select(x => x.PRM_ID));

@@ -117,7 +117,7 @@ namespace ConvenioLogica
             prm[index] = new SqlParameter("@varSentencia", "SELECT");
 
             index = index + 1;
-            prm[index] = new SqlParameter("@intIdTercero", this.PRM_CANTIDAD);
+            prm[index] = new SqlParameter("@intIdTercero", this.CNV_TER_ID);
             index = index + 1;
             prm[index] = new SqlParameter("@intTipoPromocion", this.TPO_ID);
             index = index + 1;
