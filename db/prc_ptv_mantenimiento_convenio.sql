@@ -156,10 +156,10 @@ BEGIN
     SELECT LAST_INSERT_ID() AS SCN_ID;
 
   ELSEIF varSentencia = 'UDPATE SALDO' THEN
-    -- every balance of the company takes the allowance, balance and state sent
+    -- the beneficiary's balance under the agreement takes the allowance, balance and state sent
     UPDATE saldo_convenio
        SET SCN_CUPO = decCupo, SCN_SALDO = decSaldo, SCN_ESTADO = intEstado, SCN_USUARIO_MODIFICA = varUsuario, SCN_FECHA_MODIFICA = NOW()
-     WHERE SCN_EMP_ID = intEmpId;
+     WHERE SCN_EMP_ID = intEmpId AND SCN_CNV_ID = intId AND SCN_TER_ID = intClienteId;
 
   ELSEIF varSentencia = 'UPDATE ESTADO' THEN
     UPDATE saldo_convenio

@@ -123,6 +123,10 @@ namespace ConvenioLogica
             arrParam[intOrden] = new SqlParameter("@intEstado", SCN_ESTADO);
             intOrden = intOrden + 1;
             arrParam[intOrden] = new SqlParameter("@varUsuario", SCN_USUARIO_CREA);
+            intOrden = intOrden + 1;
+            arrParam[intOrden] = new SqlParameter("@intId", CNV_ID);
+            intOrden = intOrden + 1;
+            arrParam[intOrden] = new SqlParameter("@intClienteId", TER_ID);
 
             intReturn = Convert.ToInt32((SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam)));
             return intReturn;

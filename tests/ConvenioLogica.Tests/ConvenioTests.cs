@@ -89,9 +89,9 @@ namespace ConvenioLogica.Tests
 
             objSaldo.SCN_CUPO = 90m;
             objSaldo.SCN_ESTADO = 1;
-            Assert.Equal(2, objSaldo.funUpdateSaldo());
-            Assert.All(objSaldo.funSelectSaldos(), x => Assert.Equal(90m, x.SCN_CUPO));
-            Assert.Equal(180m, objConvenio.funSelectCupoMensual());
+            Assert.Equal(1, objSaldo.funUpdateSaldo());
+            Assert.Equal(new[] { 90m, 80m }, objSaldo.funSelectSaldos().Select(x => x.SCN_CUPO));
+            Assert.Equal(170m, objConvenio.funSelectCupoMensual());
             Assert.Equal(2, objConvenio.funUpdateSaldos(objConvenio.CNV_ID, "test"));
         }
 
