@@ -119,7 +119,7 @@ namespace ConvenioLogica
         public List<clsPresupuesto> funSelectCombo()
         {
             List<clsPresupuesto> lstPresupuesto = new List<clsPresupuesto>();
-            lstPresupuesto.Add(new clsPresupuesto { PRT_DESCRIPCION = "Seleccione", PRT_ID = 0 });
+            lstPresupuesto.Add(new clsPresupuesto { PRT_DESCRIPCION = "Seleccione", PRT_ID = 0, PRT_FECHA_INI = DateTime.MaxValue });
             SqlParameter[] arrParameters = new SqlParameter[3];
 
             int i = -1;
@@ -193,6 +193,7 @@ namespace ConvenioLogica
             clsPresupuesto objPresupuesto = new clsPresupuesto();
             objPresupuesto.PRT_ID = Convert.ToInt32(sdrReader["PRT_ID"]);
             objPresupuesto.PRT_DESCRIPCION = Convert.ToString(sdrReader["PRT_DESCRIPCION"]);
+            objPresupuesto.PRT_FECHA_INI = sdrReader["PRT_FECHA_INI"] != DBNull.Value ? Convert.ToDateTime(sdrReader["PRT_FECHA_INI"]) : DateTime.Today;
 
             return objPresupuesto;
         }
