@@ -65,7 +65,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public static List<clsPromocion> funSelect()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstPromociones = new List<clsPromocion>();
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[1];
             int index = -1;
@@ -76,12 +76,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakeCabecera(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objPromocion = funMakeCabecera(objReader);
+                    lstPromociones.Add(objPromocion);
                 }
             }
 
-            return lstTiendas;
+            return lstPromociones;
         }
 
         /// <summary>
@@ -92,12 +92,12 @@ namespace ConvenioLogica
         /// <returns></returns>
         public static DataTable funSelectReporte(string query)
         {
-            DataTable lstTiendas = new DataTable();
-            using (DataTable objReader = SqlData.ReaderQuery(Constantes.BDD_PUNTO_VENTA, query))
+            DataTable dtbReporte = new DataTable();
+            using (DataTable dtbConsulta = SqlData.ReaderQuery(Constantes.BDD_PUNTO_VENTA, query))
             {
-                lstTiendas = objReader;
+                dtbReporte = dtbConsulta;
             }
-            return lstTiendas;
+            return dtbReporte;
         }
 
         #endregion
@@ -109,7 +109,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public List<clsPromocion> funSelectFiltro()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstPromociones = new List<clsPromocion>();
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[10];
             int index = -1;
@@ -141,12 +141,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakeCabecera(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objPromocion = funMakeCabecera(objReader);
+                    lstPromociones.Add(objPromocion);
                 }
             }
 
-            return lstTiendas;
+            return lstPromociones;
         }
         /// <summary>
         /// Método encargado a traves de un select obtener un objeto por el Id
@@ -183,7 +183,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public List<clsPromocion> funSelectProductos()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstProductos = new List<clsPromocion>();
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[3];
             int index = -1;
@@ -198,12 +198,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakeDetalles(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objProducto = funMakeDetalles(objReader);
+                    lstProductos.Add(objProducto);
                 }
             }
 
-            return lstTiendas;
+            return lstProductos;
         }
         /// <summary>
         /// Método encargado de obtener el listado de premios que son parte
@@ -212,7 +212,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public List<clsPromocion> funSelectPremios()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstPremios = new List<clsPromocion>();
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[3];
             int index = -1;
@@ -227,12 +227,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakePremio(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objPremio = funMakePremio(objReader);
+                    lstPremios.Add(objPremio);
                 }
             }
 
-            return lstTiendas;
+            return lstPremios;
         }
         /// <summary>
         /// Método encargado a traves de un select obtener un objeto por el Id
@@ -290,7 +290,6 @@ namespace ConvenioLogica
         /// </summary>
         public int funSelectProdUnid()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[3];
             int index = -1;
@@ -310,7 +309,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public List<clsPromocion> funSelectPromMarcas()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstPromociones = new List<clsPromocion>();
 
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[2];
@@ -324,12 +323,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakeCabecera(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objPromocion = funMakeCabecera(objReader);
+                    lstPromociones.Add(objPromocion);
                 }
             }
 
-            return lstTiendas;
+            return lstPromociones;
         }
         /// <summary>
         /// Método encargado de obtener el listado de promociones por categoría
@@ -337,7 +336,7 @@ namespace ConvenioLogica
         /// <returns>un objeto tipo lista</returns>
         public List<clsPromocion> funSelectPromCategoria()
         {
-            List<clsPromocion> lstTiendas = new List<clsPromocion>();
+            List<clsPromocion> lstPromociones = new List<clsPromocion>();
 
             //Settea los parámetros
             SqlParameter[] prm = new SqlParameter[2];
@@ -351,12 +350,12 @@ namespace ConvenioLogica
             {
                 while (objReader.Read())
                 {
-                    clsPromocion objTienda = funMakeCabecera(objReader);
-                    lstTiendas.Add(objTienda);
+                    clsPromocion objPromocion = funMakeCabecera(objReader);
+                    lstPromociones.Add(objPromocion);
                 }
             }
 
-            return lstTiendas;
+            return lstPromociones;
         }
 
         #endregion
