@@ -282,7 +282,7 @@ namespace ConvenioLogica
         /// <returns></returns>
         public static List<clsPMP> funSelectTercero()
         {
-            List<clsPMP> lstProductoTipo = new List<clsPMP>();
+            List<clsPMP> lstTerceros = new List<clsPMP>();
             SqlParameter[] arrParam = new SqlParameter[2];
 
             int intCont = -1;
@@ -295,10 +295,10 @@ namespace ConvenioLogica
                 while (sdrReader.Read())
                 {
                     clsPMP objclsTercero = funMakeTercero(sdrReader);
-                    lstProductoTipo.Add(objclsTercero);
+                    lstTerceros.Add(objclsTercero);
                 }
             }
-            return lstProductoTipo;
+            return lstTerceros;
         }
         #endregion
 
@@ -353,7 +353,7 @@ namespace ConvenioLogica
             intCont += 1;
             arrParam[intCont] = new SqlParameter("@varCodigoSAP", strCodigoSAP);
 
-            int intProductoUnidad = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, "prc_ptv_mantenimiento_pmp", arrParam));
+            int intProductoUnidad = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
             return intProductoUnidad;
         }
         #endregion
@@ -473,7 +473,7 @@ namespace ConvenioLogica
         #region ACTUALIZAR PROMOCION
         public int funUpdate()
         {
-            int inNroRows = 0;
+            int intNroRows = 0;
             SqlParameter[] arrParam = new SqlParameter[15];
             int intCont = -1;
 
@@ -516,16 +516,16 @@ namespace ConvenioLogica
             intCont += 1;
             arrParam[intCont] = new SqlParameter("@intCantidadControl", PMP_CANTIDAD_CONTROL);
 
-            inNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
+            intNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
 
-            return inNroRows;
+            return intNroRows;
         }
         #endregion
 
         #region ACTUALIZAR PROMOCION
         public int funUpdateEstado(int intIdProductounidad, string strUsuario)
         {
-            int inNroRows = 0;
+            int intNroRows = 0;
             SqlParameter[] arrParam = new SqlParameter[3];
             int intCont = -1;
 
@@ -538,16 +538,16 @@ namespace ConvenioLogica
             intCont += 1;
             arrParam[intCont] = new SqlParameter("@varUsuarioModifica", strUsuario);
 
-            inNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
+            intNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
 
-            return inNroRows;
+            return intNroRows;
         }
         #endregion
 
         #region ACTUALIZAR PROMOCION
         public int funUpdateFechaFin()
         {
-            int inNroRows = 0;
+            int intNroRows = 0;
             SqlParameter[] arrParam = new SqlParameter[5];
             int intCont = -1;
 
@@ -566,16 +566,16 @@ namespace ConvenioLogica
             intCont += 1;
             arrParam[intCont] = new SqlParameter("@intIdEmpresa", PMP_EMP_ID);
 
-            inNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
+            intNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
 
-            return inNroRows;
+            return intNroRows;
         }
         #endregion
 
         #region ACTUALIZAR PROMOCION
         public int funUpdateEstado()
         {
-            int inNroRows = 0;
+            int intNroRows = 0;
             SqlParameter[] arrParam = new SqlParameter[14];
             int intCont = -1;
 
@@ -596,16 +596,16 @@ namespace ConvenioLogica
             arrParam[intCont] = new SqlParameter("@varUsuarioModifica", PMP_USUARIO_MODIFICA);
 
 
-            inNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
+            intNroRows = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
 
-            return inNroRows;
+            return intNroRows;
         }
         #endregion
 
         #region INSERTAR PROMOCIÓN
         public int funInsert()
         {
-            int inNroRows = 0;
+            int intIdPromocion = 0;
             SqlParameter[] arrParam = new SqlParameter[18];
             int intCont = -1;
 
@@ -659,9 +659,9 @@ namespace ConvenioLogica
             intCont += 1;
             arrParam[intCont] = new SqlParameter("@intIdProveedor", TER_ID);
 
-            inNroRows = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
+            intIdPromocion = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
 
-            return inNroRows;
+            return intIdPromocion;
         }
         #endregion
 
@@ -720,7 +720,7 @@ namespace ConvenioLogica
         /// <returns>Objeto clsPMP</returns>
         private static clsPMP funMakeClientePMP(SqlDataReader sdrReader)
         {
-            clsPMP objclsProductoTipo = new clsPMP()
+            clsPMP objclsCliente = new clsPMP()
             {
                 PMP_DESCRIPCION = sdrReader["PMP_DESCRIPCION"] != DBNull.Value ? Convert.ToString(sdrReader["PMP_DESCRIPCION"]) : "",
                 PMP_CANTIDAD = Convert.ToInt32(sdrReader["PMP_CANTIDAD"]),
@@ -731,7 +731,7 @@ namespace ConvenioLogica
                 PRU_ID = Convert.ToInt32(sdrReader["PRU_ID"]),
                 TPR_DESCRIPCION = sdrReader["TPR_DESCRIPCION"] != DBNull.Value ? Convert.ToString(sdrReader["TPR_DESCRIPCION"]) : ""
             };
-            return objclsProductoTipo;
+            return objclsCliente;
         }
         #endregion
 
@@ -763,7 +763,7 @@ namespace ConvenioLogica
         /// <returns>Objeto clsPMP</returns>
         private static clsPMP funMakeProducto(SqlDataReader sdrReader)
         {
-            clsPMP objclsProductoTipo = new clsPMP()
+            clsPMP objclsPromocion = new clsPMP()
             {
                 TPR_DESCRIPCION = sdrReader["PMP_DESCRIPCION"] != DBNull.Value ? Convert.ToString(sdrReader["PMP_DESCRIPCION"]) : "",
                 PRD_ID = Convert.ToInt32(sdrReader["PRD_ID"]),
@@ -790,7 +790,7 @@ namespace ConvenioLogica
                 PMP_ESTADO = sdrReader["PMP_ESTADO"].ToString() == "1" ? "ACTIVO" : "NO ACTIVO"
             };
 
-            return objclsProductoTipo;
+            return objclsPromocion;
         }
         #endregion
 
@@ -803,7 +803,7 @@ namespace ConvenioLogica
         /// <returns>Objeto clsPMP</returns>
         private static clsPMP funMakePMP(SqlDataReader sdrReader)
         {
-            clsPMP objclsProductoTipo = new clsPMP()
+            clsPMP objclsPromocion = new clsPMP()
             {
                 PMP_ID = Convert.ToInt32(sdrReader["PMP_ID"]),
                 PRU_ID = Convert.ToInt32(sdrReader["PRU_ID"]),
@@ -817,7 +817,7 @@ namespace ConvenioLogica
                 PMP_ESTADO = sdrReader["PMP_ESTADO"].ToString()                
             };
 
-            return objclsProductoTipo;
+            return objclsPromocion;
         }
         #endregion
 
@@ -830,13 +830,13 @@ namespace ConvenioLogica
         /// <returns>Objeto clsPMP</returns>
         private static clsPMP funMakeCombo(SqlDataReader sdrReader)
         {
-            clsPMP objclsProductoTipo = new clsPMP()
+            clsPMP objclsProducto = new clsPMP()
             {
                 PMP_DESCRIPCION = sdrReader["PMP_DESCRIPCION"] != DBNull.Value ? Convert.ToString(sdrReader["PMP_DESCRIPCION"]) : "",
                 PRU_ID = Convert.ToInt32(sdrReader["PRU_ID"])
             };
 
-            return objclsProductoTipo;
+            return objclsProducto;
         }
         #endregion
 
