@@ -85,7 +85,7 @@ namespace ConvenioLogica
         }
         public clsComision funSelectById()
         {
-            clsComision oCat = new clsComision();
+            clsComision oComision = new clsComision();
             SqlParameter[] aParam = new SqlParameter[7];
 
             Int32 i = -1;
@@ -99,10 +99,10 @@ namespace ConvenioLogica
             {
                 while (sdrReader.Read())
                 {
-                    oCat = funMake(sdrReader);
+                    oComision = funMake(sdrReader);
                 }
             }
-            return oCat;
+            return oComision;
         }
 
 
@@ -188,7 +188,7 @@ namespace ConvenioLogica
         #endregion
         public List<DateTime> funSelectFechaProceso()
         {
-            List<DateTime> oComisiones = new List<DateTime>();
+            List<DateTime> oFechas = new List<DateTime>();
 
             SqlParameter[] aParam = new SqlParameter[3];
 
@@ -203,15 +203,15 @@ namespace ConvenioLogica
             {
                 while (sdrReader.Read())
                 {
-                    oComisiones.Add(sdrReader["CCT_FECHA_PROCESO"] != DBNull.Value ? Convert.ToDateTime(sdrReader["CCT_FECHA_PROCESO"]) : DateTime.Today);
+                    oFechas.Add(sdrReader["CCT_FECHA_PROCESO"] != DBNull.Value ? Convert.ToDateTime(sdrReader["CCT_FECHA_PROCESO"]) : DateTime.Today);
                 }
             }
-            return oComisiones;
+            return oFechas;
         }
 
         public List<int> funSelectProductosMarca()
         {
-            List<int> oComisiones = new List<int>();
+            List<int> oProductos = new List<int>();
 
             SqlParameter[] aParam = new SqlParameter[2];
 
@@ -224,14 +224,14 @@ namespace ConvenioLogica
             {
                 while (sdrReader.Read())
                 {
-                    oComisiones.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
+                    oProductos.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
                 }
             }
-            return oComisiones;
+            return oProductos;
         }
         public List<int> funSelectProductosProveedor()
         {
-            List<int> oComisiones = new List<int>();
+            List<int> oProductos = new List<int>();
 
             SqlParameter[] aParam = new SqlParameter[2];
 
@@ -244,15 +244,15 @@ namespace ConvenioLogica
             {
                 while (sdrReader.Read())
                 {
-                    oComisiones.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
+                    oProductos.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
                 }
             }
-            return oComisiones;
+            return oProductos;
         }
 
         public List<int> funSelectComProductosVigentes()
         {
-            List<int> iComisiones = new List<int>();
+            List<int> iProductos = new List<int>();
 
             SqlParameter[] aParam = new SqlParameter[11];
 
@@ -263,10 +263,10 @@ namespace ConvenioLogica
             {
                 while (sdrReader.Read())
                 {
-                    iComisiones.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
+                    iProductos.Add(int.Parse(sdrReader["PRD_ID"].ToString()));
                 }
             }
-            return iComisiones;
+            return iProductos;
         }
         public List<int> funSelectComTodosProductos()
         {
