@@ -180,7 +180,7 @@ namespace ConvenioLogica
 
           public decimal funSelectCupoMensual()
           {
-                var intResult = new decimal(0);
+                var decResult = new decimal(0);
 
                 var listParam = new SqlParameter[23];
 
@@ -192,9 +192,9 @@ namespace ConvenioLogica
                 index++;
                 listParam[index] = new SqlParameter("@intId", CNV_ID);
 
-                intResult = Convert.ToDecimal(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, listParam));
+                decResult = Convert.ToDecimal(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, listParam));
 
-                return intResult;
+                return decResult;
           }
 
           public int funSelectHistoryConvenio(int intIdConvenio)

@@ -169,7 +169,7 @@ namespace ConvenioLogica
             clsPresupuesto objPresupuesto = new clsPresupuesto();
             objPresupuesto.PRT_ID = Convert.ToInt32(sdrReader["PRT_ID"]);
             objPresupuesto.EMP_ID = Convert.ToInt32(sdrReader["EMP_ID"]);
-            objPresupuesto.TER_ID = Convert.ToInt32(sdrReader["TER_ID"] != DBNull.Value ? Convert.ToInt32(sdrReader["TER_ID"]) : 0);
+            objPresupuesto.TER_ID = sdrReader["TER_ID"] != DBNull.Value ? Convert.ToInt32(sdrReader["TER_ID"]) : 0;
             objPresupuesto.PRT_FECHA_INI = sdrReader["PRT_FECHA_INI"] != DBNull.Value ? Convert.ToDateTime(sdrReader["PRT_FECHA_INI"]) : DateTime.Today;
             objPresupuesto.PRT_FECHA_FIN = sdrReader["PRT_FECHA_FIN"] != DBNull.Value ? Convert.ToDateTime(sdrReader["PRT_FECHA_FIN"]) : DateTime.Today;
             objPresupuesto.PRT_MONTO = sdrReader["PRT_MONTO"] != DBNull.Value ? Convert.ToDecimal(sdrReader["PRT_MONTO"]) : 0;

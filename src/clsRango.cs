@@ -112,7 +112,7 @@ namespace ConvenioLogica
             intOrden = intOrden + 1;
             arrParam[intOrden] = new SqlParameter("@intEmpId", EMP_ID);
 
-            intReturn = Convert.ToInt32((SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam)));
+            intReturn = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
             return intReturn;
         }
 

@@ -54,7 +54,7 @@ namespace ConvenioLogica
         public clsSaldo funSelectSaldo()
         {
 
-            clsSaldo pLstReturn = new clsSaldo();
+            clsSaldo pObjReturn = new clsSaldo();
             SqlParameter[] arrParam = new SqlParameter[7];
             int intOrden = -1;
 
@@ -71,11 +71,11 @@ namespace ConvenioLogica
             {
                 if (sdrReader.Read())
                 {
-                    pLstReturn = funMake(sdrReader);
+                    pObjReturn = funMake(sdrReader);
                 }
             }
 
-            return pLstReturn;
+            return pObjReturn;
         }
 
         public int funInsert()
@@ -101,7 +101,7 @@ namespace ConvenioLogica
             intOrden = intOrden + 1;
             arrParam[intOrden] = new SqlParameter("@intId", CNV_ID);
 
-            intReturn = Convert.ToInt32((SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam)));
+            intReturn = Convert.ToInt32(SqlData.Scalar(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
             return intReturn;
         }
 
@@ -128,7 +128,7 @@ namespace ConvenioLogica
             intOrden = intOrden + 1;
             arrParam[intOrden] = new SqlParameter("@intClienteId", TER_ID);
 
-            intReturn = Convert.ToInt32((SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam)));
+            intReturn = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
             return intReturn;
         }
 
@@ -151,7 +151,7 @@ namespace ConvenioLogica
             intOrden = intOrden + 1;
             arrParam[intOrden] = new SqlParameter("@intId", SCN_ID);
 
-            intReturn = Convert.ToInt32((SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam)));
+            intReturn = Convert.ToInt32(SqlData.NonQuery(Constantes.BDD_PUNTO_VENTA, strSP, arrParam));
             return intReturn;
         }
 
